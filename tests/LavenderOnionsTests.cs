@@ -39,7 +39,7 @@ public class LavenderOnionsTests
     {
         GrowingSprout s = Plant(2400f);
         Grown(s, 0.35f, 0.25f, -0.02f, 0.25f, -0.14f);
-        // Half a second on, the crown would be 0.2502 across had it been checked.
+        // Unchecked within a second: else the crown would be 0.2502.
         Time.Advance(0.5f);
         Grown(s, 0.35f, 0.25f, -0.02f, 0.25f);
         Time.Advance(1199.5f);

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: called members only; it draws nothing.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -43,19 +44,19 @@ namespace UnityEngine
     {
         public string name;
 
-        // Copies a game object with its parts, points the copies at copied parts, then wakes them.
+        // As Unity does: copies the parts and their public fields, repointed at copied parts; wakes them.
         public static GameObject Instantiate(GameObject original)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = Copy(original, map);
-            foreach (Object c in map.Values)
+            foreach (KeyValuePair<Object, Object> p in map)
             {
-                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (FieldInfo f in p.Key.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
-                    object v = f.GetValue(c);
+                    object v = f.GetValue(p.Key);
                     Object[] a = v is Object[] ? (Object[])((Object[])v).Clone() : new[] { v as Object };
                     for (int i = 0; i < a.Length; i++) if (a[i] != null && map.ContainsKey(a[i])) a[i] = map[a[i]];
-                    f.SetValue(c, v is Object[] ? a : v is Object ? a[0] : v);
+                    f.SetValue(p.Value, v is Object[] ? a : v is Object ? a[0] : v);
                 }
             }
             foreach (Component c in map.Values) c.Wake();
@@ -68,7 +69,7 @@ namespace UnityEngine
             map[g.transform] = n.transform;
             foreach (Component c in g.components)
             {
-                Component k = (Component)c.MemberwiseClone();
+                Component k = (Component)Activator.CreateInstance(c.GetType());
                 k.gameObject = n;
                 n.components.Add(k);
                 map[c] = k;
@@ -92,7 +93,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        public GameObject gameObject;
+        public GameObject gameObject { get; internal set; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         internal virtual void Wake() { }
     }
@@ -109,7 +110,7 @@ namespace UnityEngine
     {
         internal static readonly List<MonoBehaviour> awake = new List<MonoBehaviour>();
         bool started;
-        internal override void Wake() { started = false; Call("Awake"); awake.Add(this); }
+        internal override void Wake() { Call("Awake"); awake.Add(this); }
         internal void Frame() { if (!started) Call("Start"); started = true; Call("Update"); }
         // As Unity does, finds these private methods by name.
         void Call(string method) { GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(this, null); }
